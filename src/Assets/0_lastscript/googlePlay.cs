@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using GooglePlayGames;
 using GooglePlayGames.BasicApi;
 
+public delegate void callback();
 
 public class googlePlay : MonoBehaviour {
     public static googlePlay instance = null;  //외부참조를 위해

@@ -4,6 +4,10 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 using UnityEngine.SceneManagement;
 
+public delegate void breakAnimationBeforeFunc(int addScorePoint, int addRotatePointCount);
+public delegate void breakAnimationAfterFunc(ref int[] breakCheckArr);
+public delegate void starRotataionAfterFunc(int rotDotPosX, int rotDotPosY);
+public delegate void starRotataionBeforeFunc();
 
 public class eventController : MonoBehaviour {
 
