@@ -248,7 +248,7 @@ public static class scenes {
         }
     }
 
-    static GameObject playerSide(bool is1P, Transform gameCanvas, GameObject field, eventController2P ec) {
+    static GameObject playerSide(bool is1P, Transform gameCanvas, GameObject field) {
         float side = is1P ? -1 : 1;
         GameObject p = make(is1P ? "1p" : "2p", gameCanvas, 0, 8.5f * side);
         interfaceController ic = p.AddComponent<interfaceController>();
@@ -264,7 +264,7 @@ public static class scenes {
         make("ui_2p_rollbutton", p.transform, -2 * side, 8.5f * side);
         ic.endTurnButtonOn = button("endTurnButtonOn", p.transform, 4 * side, 8.5f * side, ic.turnEnd);
         ic.endTurnButtonOff = make("endTurnButtonOff", p.transform, 4 * side, 8.5f * side);
-        ic.pauseButtonOn = button("pauseButtonOn", p.transform, -4 * side, 8.5f * side, () => ec.showPausePopup(is1P));
+        ic.pauseButtonOn = button("pauseButtonOn", p.transform, -4 * side, 8.5f * side, () => field.GetComponent<eventController2P>().showPausePopup(is1P));
         ic.pauseButtonOff = make("pauseButtonOff", p.transform, -4 * side, 8.5f * side);
         return p;
     }
@@ -277,15 +277,17 @@ public static class scenes {
     }
 
     static void twoPlayers() {
+        // The players' interfaceControllers start before eventController2P, which sends them messages.
         GameObject field = make("gameField", null, 0, 0, typeof(fieldData));
+        board(field, out Transform gameCanvas, out Transform popupCanvas);
+        GameObject side1 = playerSide(true, gameCanvas, field), side2 = playerSide(false, gameCanvas, field);
         eventController events = field.AddComponent<eventController>();
         eventController2P ec = field.AddComponent<eventController2P>();
         interfaceData2P ui = field.AddComponent<interfaceData2P>();
-        board(field, out Transform gameCanvas, out Transform popupCanvas);
         ui.popupMask = popupCanvas.Find("popupMask").gameObject;
 
-        ec.interface1P = playerSide(true, gameCanvas, field, ec);
-        ec.interface2P = playerSide(false, gameCanvas, field, ec);
+        ec.interface1P = side1;
+        ec.interface2P = side2;
         ec.interfaceController1P = ec.interface1P.GetComponent<interfaceController>();
         ec.interfaceController2P = ec.interface2P.GetComponent<interfaceController>();
 

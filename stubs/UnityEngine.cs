@@ -50,7 +50,10 @@ namespace UnityEngine {
             foreach (Component c in original.components.Skip(1)) {
                 Component cc = (Component)c.MemberwiseClone();
                 cc.gameObject = copy;
-                if (cc is MonoBehaviour mb) mb.awoken = mb.started = false;
+                if (cc is MonoBehaviour mb) {
+                    mb.awoken = mb.started = false;
+                    mb.order = ++engine.made;
+                }
                 copy.components.Add(cc);
             }
             foreach (Transform child in original.transform.children) copyTree(child.gameObject, copy.transform);
@@ -241,6 +244,7 @@ namespace UnityEngine {
 
     public class MonoBehaviour : Component {
         internal bool awoken, started;
+        internal long order = ++engine.made;   // Start and Update go in the order the behaviours were added
 
         internal void call(string methodName) {
             GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes)?.Invoke(this, null);

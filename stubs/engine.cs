@@ -23,6 +23,7 @@ namespace UnityEngine {
         internal static routine running;
         internal static bool loading;
         internal static int nextScene = -1;
+        internal static long made;
 
         public static TextWriter output = Console.Out;
         public static readonly float frameTime = 0.02f;
@@ -109,7 +110,7 @@ namespace UnityEngine {
         }
 
         static List<MonoBehaviour> behaviours() {
-            return objects.SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(b => b.awoken).ToList();
+            return objects.SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(b => b.awoken).OrderBy(b => b.order).ToList();
         }
 
         internal static void step(routine r) {

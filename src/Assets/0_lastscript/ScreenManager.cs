@@ -4,7 +4,7 @@ public class screenManager : MonoBehaviour {
 
     // Use this for initialization
     void Start () {
-	
+        googlePlay.instance.googlePlayStart();
 	}
 
     // Update is called once per frame
@@ -13,7 +13,11 @@ public class screenManager : MonoBehaviour {
 	}
 
     public void play1PGame() {
-        UnityEngine.SceneManagement.SceneManager.LoadScene(2);
+        if (PlayerPrefs.GetInt("firstPlay", 1) == 1) {
+            UnityEngine.SceneManagement.SceneManager.LoadScene(4);
+        } else {
+            UnityEngine.SceneManagement.SceneManager.LoadScene(2);
+        }
     }
 
     public void play2PGame() {
