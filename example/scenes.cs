@@ -218,7 +218,8 @@ public static class scenes {
         ui.pausePopup = pause;
 
         GameObject faces = rectPopup("faceIconPopup", popupCanvas, 900, 1200);
-        Transform scroll = make("scrollInField", make("maskingField", faces.transform, 0, 0).transform, 0, 0).transform;
+        // The icons' content at its top position, where interfaceData1P.resetFaceIcon puts it (450 canvas pixels).
+        Transform scroll = make("scrollInField", make("maskingField", faces.transform, 0, 0).transform, 0, 4.5f).transform;
         for (int l = 0; l < 3; l++) {
             Transform line = make("faceChangeButtonLine" + l, scroll, 0, 2 - 2 * l).transform;
             for (int m = 0; m < 3; m++) {
