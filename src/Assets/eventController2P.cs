@@ -809,6 +809,7 @@ public class eventController2P : MonoBehaviour {
 
 		int playCount = PlayerPrefs.GetInt ("battlePlayCount", 0);
 		playCount++;
+		PlayerPrefs.SetInt ("battlePlayCount", playCount);
 
 		if (playCount <= 1000) {
 			incrementAchievement ("Challenger");
