@@ -170,7 +170,7 @@ namespace UnityEngine {
         internal List<Transform> children = new List<Transform>();
         public Vector3 localPosition;
         internal float localAngle;
-        public Vector3 localScale = Vector3.one;
+        public Vector3 localScale = new Vector3(1, 1, 1);
 
         public Transform parent { get => parentField; set => setParent(value); }
 
@@ -234,9 +234,6 @@ namespace UnityEngine {
         public Rect rect => new Rect(sizeDelta.x, sizeDelta.y);
     }
 
-    public class Coroutine {
-    }
-
     public class WaitForSeconds {
         internal float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
@@ -258,9 +255,8 @@ namespace UnityEngine {
             call("OnEnable");
         }
 
-        public Coroutine StartCoroutine(IEnumerator routine) {
+        public void StartCoroutine(IEnumerator routine) {
             engine.step(new engine.routine { owner = this, body = routine });
-            return new Coroutine();
         }
 
         public void StopCoroutine(IEnumerator routine) {
@@ -273,7 +269,6 @@ namespace UnityEngine {
 
     public class Camera : Component {
         public float orthographicSize = 5;
-        public bool orthographic = true;
 
         public static Camera main => GameObject.FindGameObjectsWithTag("MainCamera").Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null);
 

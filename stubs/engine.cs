@@ -189,11 +189,6 @@ namespace UnityEngine {
             save();
         }
 
-        public static void DeleteAll() {
-            values.Clear();
-            save();
-        }
-
         static void save() {
             if (file != null) File.WriteAllLines(file, values.Select(p => p.Key + "=" + p.Value));
         }

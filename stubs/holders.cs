@@ -31,17 +31,15 @@ namespace UnityEngine {
 
     public class Animator : Component {
         public RuntimeAnimatorController runtimeAnimatorController;
-        internal Dictionary<string, int> values = new Dictionary<string, int>();
+        Dictionary<string, int> values = new Dictionary<string, int>();
         public void SetBool(string name, bool value) => values[name] = value ? 1 : 0;
         public void SetInteger(string name, int value) => values[name] = value;
-        public bool GetBool(string name) => GetInteger(name) != 0;
-        public int GetInteger(string name) => values.TryGetValue(name, out int v) ? v : 0;
+        public bool GetBool(string name) => values.GetValueOrDefault(name) != 0;
     }
 
     public class AudioSource : Component {
         public AudioClip clip;
-        public bool isPlaying { get; private set; }
-        bool paused;
+        bool isPlaying, paused;
 
         public void Play() {
             isPlaying = true;

@@ -6,6 +6,7 @@ using GooglePlayGames.BasicApi;
 
 public delegate void callback();
 
+
 public class googlePlay : MonoBehaviour {
     public static googlePlay instance = null;  //외부참조를 위해
 
