@@ -107,7 +107,7 @@ public static class host {
                 o.Append("hint: type " + h.name.Substring(9) + " at");
                 for (int i = 0; i < h.transform.childCount; i++) {
                     Vector3 p = h.transform.GetChild(i).position;
-                    o.Append(" " + Math.Round(p.x / (2 * scenes.cellX) + 3.5) + "," + Math.Round(p.y / (2 * scenes.cellY) + 3.5));
+                    o.Append(" " + (int)Math.Round(p.x / (2 * scenes.cellX) + 3.5) + "," + (int)Math.Round(p.y / (2 * scenes.cellY) + 3.5));
                 }
                 o.Append("\n");
             }

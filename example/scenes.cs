@@ -1,5 +1,5 @@
-// The engine's part that Unity's editor would hold: the five scenes of the build list, built as
-// shared/SCENES.md maps them, with the prefabs and the blank placeholder art. Positions are world
+// The engine's part that Unity's editor would hold: the five scenes of the build list, with the
+// objects the scripts find in them, the prefabs and the blank placeholder art. Positions are world
 // units (100 screen pixels each, (0,0) at the screen's centre); see README.
 using System;
 using UnityEngine;
@@ -189,7 +189,7 @@ public static class scenes {
         ec.bestScoreText = make("bestScoreText", gameCanvas, 2, 8.5f);
         ec.faceChangeButton = button("faceChangeButton", gameCanvas, -3.5f, 8, ec.showFaceIconPopup, typeof(Animator));
         ec.faceChangeButton2 = button("faceChangeButton2", gameCanvas, -3.5f, 8, ec.showFaceIconPopup, typeof(Image));
-        button("pause", gameCanvas, 4, 8, ec.showPausePopup);
+        if (!tutorial) button("pause", gameCanvas, 4, 8, ec.showPausePopup);
         Transform textSet = hidden("textSet", make("textSetP", gameCanvas, 0, 4.5f).transform, 0, 4.5f).transform;
         Transform texts = make("texts", textSet, 0, 4.5f).transform;
         foreach (string t in new[] { "text_cool", "text_good", "text_nice", "text_wow" }) hidden(t, texts, 0, 4.5f);

@@ -116,6 +116,16 @@ public class twoPlayerTests {
     }
 
     [Fact]
+    public void the_turn_change_popup_faces_the_player_whose_turn_comes_even_after_a_restart() {
+        battle();
+        toPlayer2();
+        game.run("click 2p/pauseButtonOn", "click restart", "click win50", "click 1p/endTurnButtonOn");
+        Assert.Equal(180, Mathf.Floor(ui.turnChangePopup.transform.rotation.eulerAngles.z + 0.5f));
+        game.run("wait 1.6", "click 2p/endTurnButtonOn");
+        Assert.Equal(0, Mathf.Floor(ui.turnChangePopup.transform.rotation.eulerAngles.z + 0.5f));
+    }
+
+    [Fact]
     public void restart_goes_back_to_battle_ready_and_title_to_the_title() {
         battle();
         game.place(0, 0, 0);

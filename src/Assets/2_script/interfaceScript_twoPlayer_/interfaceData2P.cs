@@ -206,7 +206,7 @@ public class interfaceData2P : MonoBehaviour {
     }
 
     public void playTurnChangeSprite(bool is1PTurn) {
-        turnChangePopup.transform.Rotate(new Vector3(0, 0, 180));
+        turnChangePopup.transform.rotation = Quaternion.Euler(new Vector3(0, 0, is1PTurn ? 0 : 180));
         GameObject player1TurnS = turnChangePopup.transform.Find("animObj/turn_change_1p2").gameObject;
         GameObject player2TurnS = turnChangePopup.transform.Find("animObj/turn_change_2p2").gameObject;
         player1TurnS.SetActive(is1PTurn);
