@@ -1,5 +1,6 @@
-// Stand-in for Google Play Games (a sign-in service, not rebuilt): signing in always succeeds,
-// achievements and leaderboard bests are kept in memory for the run and printed when shown.
+// Stand-in for Google Play Games (a sign-in service, not rebuilt): signing in succeeds while online,
+// a progress report from a player not signed in is refused, achievements and leaderboard bests are
+// kept in memory for the run and printed when shown.
 // Not Google's code.
 using System;
 using System.Collections.Generic;
@@ -21,12 +22,17 @@ namespace GooglePlayGames {
         public bool authenticated { get; private set; }
 
         public void Authenticate(Action<bool> callback) {
-            authenticated = true;
-            Debug.Log("play games: signed in");
-            callback(true);
+            authenticated = Application.internetReachability != NetworkReachability.NotReachable;
+            if (authenticated) Debug.Log("play games: signed in");
+            callback(authenticated);
         }
 
         public void ReportProgress(string achievementID, double progress, Action<bool> callback) {
+            if (!authenticated) {
+                Debug.Log("play games: not signed in, achievement " + achievementID + " refused");
+                callback(false);
+                return;
+            }
             book.achievements[achievementID] = Math.Max(book.achievement(achievementID), progress);
             Debug.Log("play games: achievement " + achievementID + " " + book.achievements[achievementID]);
             callback(true);

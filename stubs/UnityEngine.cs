@@ -13,7 +13,7 @@ namespace UnityEngine {
         internal bool destroyed;
         public virtual string name { get => objectName; set => objectName = value; }
 
-        static bool alive(Object o) => !ReferenceEquals(o, null) && !o.destroyed;
+        static bool alive(Object o) => !ReferenceEquals(o, null) && !o.destroyed && !(o is Component c && c.gameObject.destroyed);
         public static bool operator ==(Object a, Object b) {
             if (!alive(a) || !alive(b)) return !alive(a) && !alive(b);
             return ReferenceEquals(a, b);

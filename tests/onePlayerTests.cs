@@ -165,9 +165,12 @@ public class onePlayerTests {
     }
 
     [Fact]
-    public void each_score_achievement_is_reported_once() {
+    public void each_score_achievement_is_reported_once_it_reaches_the_signed_in_player() {
         game.boot(2);
         ui.addScore(100);
+        Assert.Equal(1, game.count("YOUR_ACHIEVEMENT_ID_00 refused"));
+        googlePlay.instance.googlePlayLogin(() => { });
+        ui.addScore(1);
         ui.addScore(1);
         ui.addScore(200);
         ui.addScore(5000);

@@ -116,6 +116,27 @@ public class twoPlayerTests {
     }
 
     [Fact]
+    public void ending_a_turn_past_the_win_score_ends_the_battle_and_keeps_touches_locked() {
+        battle();
+        ui.setScore(true, 48);
+        game.run("click 1p/endTurnButtonOn", "wait 0.1");
+        Assert.True(ui.isShowGameoverPopup());
+        Assert.True(GameObject.Find("gameField").GetComponent<eventController>().touchBlock);
+    }
+
+    [Fact]
+    public void a_single_cell_hint_goes_once_its_block_is_placed() {
+        battle();
+        game.board("111111##", "11111#11", "1111#111", "111#1111", "11#11111", "1#111111", "#1111111", "1111111.");
+        toPlayer2();
+        Assert.Contains("hint: type 0", host.show());
+        game.place(4, 7, 0);
+        game.run("wait 1", "click 2p/endTurnButtonOn", "wait 1.6");
+        game.place(1, 3, 3);
+        Assert.DoesNotContain("hint:", host.show());
+    }
+
+    [Fact]
     public void the_turn_change_popup_faces_the_player_whose_turn_comes_even_after_a_restart() {
         battle();
         toPlayer2();

@@ -522,7 +522,7 @@ public class eventController2P : MonoBehaviour {
 			}
 		}
 
-		sEventController.touchBlock = false;
+		sEventController.touchBlock = sInterfaceData2P.isShowGameoverPopup ();
 		touchBlock2P = false;
 		pressBreak = false;
 	}
@@ -702,7 +702,7 @@ public class eventController2P : MonoBehaviour {
 
 		Collider2D hit2D = Physics2D.OverlapCircle (pos, sEventController.LD, sEventController.layerMask);
 		if (hit2D != null) {
-			if (sEventController.touchBlock || touchBlock2P) {
+			if (touchBlock2P) {
 				//nothing
 			} else if (sEventController.touchBlock) {
 				//특정 버튼과 팝업에 속한 마스크와의 터치 반응을 선택하는 핵심 if문

@@ -14,6 +14,8 @@ public class adController : MonoBehaviour {
         //Singleton
         if (instance == null) {
             instance = this;
+        } else {
+            Destroy(gameObject);
         }
         DontDestroyOnLoad(this);
     }

@@ -23,6 +23,8 @@ public class googlePlay : MonoBehaviour {
         //Singleton
         if (instance == null) {
             instance = this;
+        } else {
+            Destroy(gameObject);
         }
         DontDestroyOnLoad(this);
     }
@@ -95,16 +97,19 @@ public class googlePlay : MonoBehaviour {
         ((PlayGamesPlatform)Social.Active).ShowLeaderboardUI("YOUR_LEADERBOARD_ID");
     }
 
-    public void unlockAchievementByName(string name) {
+    public void unlockAchievementByName(string name, System.Action<bool> afterReport = null) {
         int numName = achievementTextToIndex(name);
         if (numName != -1) {
-            unlockAchievement(numName);
+            unlockAchievement(numName, afterReport);
         }
     }
 
-    public void unlockAchievement(int index) {
+    public void unlockAchievement(int index, System.Action<bool> afterReport = null) {
         string achievementCode = getAchievementCode(index);
         Social.ReportProgress(achievementCode, 100.0, (bool success) => {
+            if (afterReport != null) {
+                afterReport(success);
+            }
         });
     }
 

@@ -25,6 +25,8 @@ public class soundController : MonoBehaviour {
         //Singleton
         if (instance == null) {
             instance = this;
+        } else {
+            Destroy(gameObject);
         }
         DontDestroyOnLoad(this);
     }

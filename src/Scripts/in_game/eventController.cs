@@ -397,7 +397,7 @@ public class eventController : MonoBehaviour {
         if(invert) {
             invertValiue = 1;
         }
-        GameObject effectBlock = Instantiate(prefab, new Vector3(xPosValue, yPosValue, 0), new Quaternion(0, 0, invertValiue, 0), gameCanvas.transform) as GameObject;
+        GameObject effectBlock = Instantiate(prefab, new Vector3(xPosValue, yPosValue, 0), new Quaternion(0, 0, invertValiue, 1 - invertValiue), gameCanvas.transform) as GameObject;
         effectBlock.name = "scoreEffect";
         effectBlock.transform.localScale = new Vector3(2, 2, 1);
 
@@ -871,7 +871,7 @@ public class eventController : MonoBehaviour {
     *  @return null
     */
     public void hideHint() {
-        if (helpCellPos[2] != 0) {
+        if (helpShadow != null) {
             showHint(false, helpCellPos[0], helpCellPos[1], helpCellPos[2], false);
             helpCellPos[2] = 0;
         }

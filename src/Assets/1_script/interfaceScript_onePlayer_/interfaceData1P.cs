@@ -101,8 +101,11 @@ public class interfaceData1P : MonoBehaviour {
     void unlockAchievement(string achievementName) {
         int unlockAchievement = PlayerPrefs.GetInt(achievementName, 0);
         if (unlockAchievement == 0) {
-            PlayerPrefs.SetInt(achievementName, 1);
-            googlePlay.instance.unlockAchievementByName(achievementName);
+            googlePlay.instance.unlockAchievementByName(achievementName, (bool success) => {
+                if (success) {
+                    PlayerPrefs.SetInt(achievementName, 1);
+                }
+            });
         }
     }
 

@@ -913,7 +913,6 @@ public class eventController1P : MonoBehaviour {
 			adCheckAndPlay (false);	
 		}
 		googlePlay.instance.reportScore (sInterfaceData1P.getScore ());
-		soundController.instance.playButtonSE ();
 		sEventController.backToTitle ();
 	}
 
@@ -959,8 +958,8 @@ public class eventController1P : MonoBehaviour {
 		faceSet.transform.localScale = new Vector3 (1, 1, 1);
 		SpriteRenderer faceset1 = faceSet.transform.GetChild (0).gameObject.GetComponent<SpriteRenderer> ();
 		SpriteRenderer faceset2 = faceSet.transform.GetChild (1).gameObject.GetComponent<SpriteRenderer> ();
-		faceset1.color = new Color (255, 255, 255, 255);
-		faceset2.color = new Color (255, 255, 255, 255);
+		faceset1.color = new Color (1, 1, 1, 1);
+		faceset2.color = new Color (1, 1, 1, 1);
 
 		GameObject faceSet2 = sInterfaceData1P.faceGetPopup.transform.FindChild ("faceSet2").gameObject;
 		faceSet2.SetActive (false);
