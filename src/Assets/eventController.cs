@@ -70,12 +70,12 @@ public class eventController : MonoBehaviour {
         }
 
         GameObject gameCanvas = GameObject.Find("gameCanvas");
-        CanvasScaler scaler1 = gameCanvas.GetComponent<CanvasScaler>();
-        scaler1.scaleFactor = ratio;
+        CanvasScaler gameCanvasScaler = gameCanvas.GetComponent<CanvasScaler>();
+        gameCanvasScaler.scaleFactor = ratio;
 
         GameObject popupCanvases = GameObject.Find("popupCanvas");
-        CanvasScaler scaler2 = popupCanvases.GetComponent<CanvasScaler>();
-        scaler2.scaleFactor = ratio;
+        CanvasScaler popupCanvasScaler = popupCanvases.GetComponent<CanvasScaler>();
+        popupCanvasScaler.scaleFactor = ratio;
     }
 
     /**
@@ -132,8 +132,8 @@ public class eventController : MonoBehaviour {
     *  @return null
     */
     public void breakCheck(ref int[] rtArray, int posx, int posy, bool isRotate, breakAnimationBeforeFunc BABF, breakAnimationAfterFunc BAAF, int addScoreValue, bool invert) {
-        bool[] breakLineIdxY = new bool[8];
-        bool[] breakLineIdxX = new bool[8];
+        bool[] breakLineIdxY = new bool[fieldData.defaultIdxY];
+        bool[] breakLineIdxX = new bool[fieldData.defaultIdxX];
         sFieldData.breakCheck(ref breakLineIdxX, ref breakLineIdxY);
         StartCoroutine(readyBreakAnimation(rtArray, breakLineIdxX, breakLineIdxY, posx, posy, isRotate, BABF, BAAF, addScoreValue, invert));
     }
@@ -155,14 +155,14 @@ public class eventController : MonoBehaviour {
 
         // duble값 체크
         // duble 체크를 위한 형식이 다르므로 y선 계산 x선 계산 따로해여 한다.
-        for (int xIdx = 0; xIdx < 8; xIdx++) {
+        for (int xIdx = 0; xIdx < fieldData.defaultIdxX; xIdx++) {
             if (breakLineIdxY [xIdx]) {
                 useXBreak = true;
                 breakCountX++;
                 tempXBreakIdx = xIdx;
             }
         }
-        for (int yIdx = 0; yIdx < 8; yIdx++) {
+        for (int yIdx = 0; yIdx < fieldData.defaultIdxY; yIdx++) {
             if (breakLineIdxX [yIdx]) {
                 useYBreak = true;
                 breakCountY++;
@@ -178,11 +178,11 @@ public class eventController : MonoBehaviour {
         int scoreCount = 0;
         if (useScoreEffect) {
             if (useYBreak && useXBreak) {
-                scoreCount = (breakCountY*8) + (breakCountX*8) - (breakCountY * breakCountX) + addScoreValue;
+                scoreCount = (breakCountY*fieldData.defaultIdxX) + (breakCountX*fieldData.defaultIdxY) - (breakCountY * breakCountX) + addScoreValue;
             } else if (useYBreak) {
-                scoreCount = (breakCountY * 8) + addScoreValue;
+                scoreCount = (breakCountY * fieldData.defaultIdxX) + addScoreValue;
             } else if (useXBreak) {
-                scoreCount = (breakCountX * 8) + addScoreValue;
+                scoreCount = (breakCountX * fieldData.defaultIdxY) + addScoreValue;
             }else {
                 // 보너스 점수
                 scoreCount = addScoreValue;
@@ -202,9 +202,9 @@ public class eventController : MonoBehaviour {
 
                 // 전체 블럭 색 칠 하지 않고, 부숴질 라인 블럭만 색 칠
                 if (useYBreak) {
-                    for (int y = 0; y < 8; y++) {
+                    for (int y = 0; y < fieldData.defaultIdxY; y++) {
                         if (breakLineIdxX[y]) {
-                            for (int x = 0; x < 8; x++) {
+                            for (int x = 0; x < fieldData.defaultIdxX; x++) {
                                 GameObject blockRows = GameObject.Find("fieldRow" + y.ToString());
                                 Transform block = blockRows.transform.FindChild("fieldCell" + x.ToString());
 
@@ -217,9 +217,9 @@ public class eventController : MonoBehaviour {
                 }
                 
                 if (useXBreak) {
-                    for (int x = 0; x < 8; x++) {
+                    for (int x = 0; x < fieldData.defaultIdxX; x++) {
                         if (breakLineIdxY[x]) {
-                            for (int y = 0; y < 8; y++) {
+                            for (int y = 0; y < fieldData.defaultIdxY; y++) {
                                 GameObject blockRows = GameObject.Find("fieldRow" + y.ToString());
                                 Transform block = blockRows.transform.FindChild("fieldCell" + x.ToString());
                                 if (block != null) {
@@ -232,7 +232,7 @@ public class eventController : MonoBehaviour {
             }
 
             // 콤보카운트 올리기
-            if (BABF != null) BABF(((breakCountY * 8) + (breakCountX * 8) - (breakCountY * breakCountX)), breakCountX + breakCountY);
+            if (BABF != null) BABF(((breakCountY * fieldData.defaultIdxX) + (breakCountX * fieldData.defaultIdxY) - (breakCountY * breakCountX)), breakCountX + breakCountY);
 
 
             // rt arr을 갱신하지 않으면 블럭이 보여지지 않음. 그렇지만 블럭의 데이터가 setting되지 않았으므로
@@ -252,16 +252,16 @@ public class eventController : MonoBehaviour {
                     if (xMinValue == xMaxValue) {
                         xMaxValueActive = false;
                     }
-                    if (xMaxValue > 8) {
+                    if (xMaxValue > fieldData.defaultIdxX) {
                         xMaxValueActive = false;
-                        xMaxValue = 8;
+                        xMaxValue = fieldData.defaultIdxX;
                     }
                     if (xMinValue < 0) {
                         xMinValueActive = false;
                         xMinValue = 0;
                     }
 
-                    for (int y = 0; y < 8; y++) {
+                    for (int y = 0; y < fieldData.defaultIdxY; y++) {
 
 
                         if (breakLineIdxX[y]) {
@@ -290,16 +290,16 @@ public class eventController : MonoBehaviour {
                     if (yMinValue == yMaxValue) {
                         yMaxValueActive = false;
                     }
-                    if (yMaxValue > 8) {
+                    if (yMaxValue > fieldData.defaultIdxY) {
                         yMaxValueActive = false;
-                        yMaxValue = 8;
+                        yMaxValue = fieldData.defaultIdxY;
                     }
                     if (yMinValue < 0) {
                         yMinValueActive = false;
                         yMinValue = 0;
                     }
 
-                    for (int x = 0; x < 8; x++) {
+                    for (int x = 0; x < fieldData.defaultIdxX; x++) {
 
 
                         if (breakLineIdxY[x]) {
@@ -383,21 +383,17 @@ public class eventController : MonoBehaviour {
             }
 
             xPosValue *= harfCellUnitX;
-            xPosValue += 0;
             yPosValue *= harfCellUnitY;
-            yPosValue += 0;
         }
 
 
 
-        string spriteName = string.Empty;
-        spriteName = "Prefabs/pointPlusText";
-        GameObject prefab = Resources.Load(spriteName) as GameObject;
+        GameObject prefab = Resources.Load("Prefabs/pointPlusText") as GameObject;
         int invertValiue = 0;
         if(invert) {
             invertValiue = 1;
         }
-        GameObject effectBlock = Instantiate(prefab, new Vector3(xPosValue, yPosValue, 0), new Quaternion(0, 0, invertValiue, 1 - invertValiue), gameCanvas.transform) as GameObject;
+        GameObject effectBlock = Instantiate(prefab, new Vector3(xPosValue, yPosValue, 0), new Quaternion(0, 0, invertValiue, 1 - invertValiue), gameCanvas.transform);
         effectBlock.name = "scoreEffect";
         effectBlock.transform.localScale = new Vector3(2, 2, 1);
 
@@ -437,21 +433,16 @@ public class eventController : MonoBehaviour {
             string spriteName = "Prefabs/blockBreak";
 
 
-            if (valueToBeErased > 5) valueToBeErased -= 5;
             if (valueCenterOfErase > 5) valueCenterOfErase -= 5;
             spriteName += "0" + valueCenterOfErase.ToString();    
             GameObject prefab = Resources.Load(spriteName) as GameObject;
             GameObject effectBlock = Instantiate(prefab);
 
             // 부숴질 블럭 좌표 생성
-            float xPosValue = 0.0f;
-            xPosValue = (x * 2 + 1) - 8;
+            float xPosValue = (x * 2 + 1) - 8;
             xPosValue *= harfCellUnitX;
-            xPosValue += 0;
-            float yPosValue = 0.0f;
-            yPosValue = (y * 2 + 1) - 8;
+            float yPosValue = (y * 2 + 1) - 8;
             yPosValue *= harfCellUnitY;
-            yPosValue += 0;
 
 
             effectBlock.name = effectBlock.tag = "effect";
@@ -482,8 +473,8 @@ public class eventController : MonoBehaviour {
     */
     public void refreshField() {
         // 가로, 세로를 돌면서 color 변환
-        int xMaxCount = 8;
-        int yMaxCount = 8;
+        int xMaxCount = fieldData.defaultIdxX;
+        int yMaxCount = fieldData.defaultIdxY;
         for (int y = 0; y < yMaxCount; y++) {
             GameObject fieldRow = GameObject.Find("fieldRow" + y.ToString());
 
@@ -952,8 +943,8 @@ public class eventController : MonoBehaviour {
             break;
         }
 
-        float gameFieldWidth = harfCellUnitX * 8;
-        float gameFieldHeight = harfCellUnitY * 8;
+        float gameFieldWidth = harfCellUnitX * fieldData.defaultIdxX;
+        float gameFieldHeight = harfCellUnitY * fieldData.defaultIdxY;
         blockPosition[0] = (int)Mathf.Floor((gameFieldWidth - gameField.transform.position.x + worldPosition.x) / (harfCellUnitX * 2) - catchHandiX);
         blockPosition[1] = (int)Mathf.Floor((gameFieldHeight - gameField.transform.position.y + worldPosition.y) / (harfCellUnitY * 2) - catchHandiY);
     }
@@ -968,8 +959,8 @@ public class eventController : MonoBehaviour {
     *  @return null
     */
     public void previewBreakLine(int posx, int posy, int blockType, bool reverse) {
-        int xMaxValue = 8;
-        int yMaxValue = 8;
+        int xMaxValue = fieldData.defaultIdxX;
+        int yMaxValue = fieldData.defaultIdxY;
         int[,] arrBounadryBox = new int[2, 2] { { 0, 0 }, { 0, 0 } };
         int[,] arrReactBlockPosition = new int[2, 2];
         bool[,] dataBlocks = new bool[4,4];
@@ -1090,10 +1081,8 @@ public class eventController : MonoBehaviour {
         int[] arrBlock = new int[4];
 
         // 각각의 라이의 좌표 값을얻어 낸다.
-        int posx = 0;
-        int posy = 0;
-        posx = int.Parse(touchObj.name.Substring("rotateButton".Length));
-        posy = int.Parse((touchObj.transform.parent.name).Substring("RTDotRow".Length));
+        int posx = int.Parse(touchObj.name.Substring("rotateButton".Length));
+        int posy = int.Parse(touchObj.transform.parent.name.Substring("RTDotRow".Length));
         
         // 각각의 점의 위치에 대한 기본값을 만져주인다.
         posx *= 2; posy *= 2;
@@ -1216,7 +1205,7 @@ public class eventController : MonoBehaviour {
 
         // 기존에 가지고 있는 게임 오브젝트를 복사
         for (int i = 0; i < 4; i++) {
-            GameObject copyObject = (GameObject)Instantiate(rotateObject[i].gameObject, rotateObject[i].position, rotateObject[i].rotation);
+            GameObject copyObject = Instantiate(rotateObject[i].gameObject, rotateObject[i].position, rotateObject[i].rotation);
             copyObject.name = "rotCopy"+i.ToString();
             rotateObjectCopy[i] = copyObject.transform;
             rotateObject[i].gameObject.SetActive(false);
@@ -1313,8 +1302,8 @@ public class eventController : MonoBehaviour {
 
 
         GameObject gameField = GameObject.Find("gameField");
-        float backFieldWidth = harfCellUnitX * 8;
-        float backFieldHeight = harfCellUnitY * 8;
+        float backFieldWidth = harfCellUnitX * fieldData.defaultIdxX;
+        float backFieldHeight = harfCellUnitY * fieldData.defaultIdxY;
 
         float tempVectorX = ((blockPosition[0] + 0.5f + catchHandiX) * (harfCellUnitX * 2) + gameField.transform.position.x) - backFieldWidth;
         float tempVectorY = ((blockPosition[1] + 0.5f + catchHandiY) * (harfCellUnitY * 2) + gameField.transform.position.y) - backFieldHeight;
@@ -1376,34 +1365,28 @@ public class eventController : MonoBehaviour {
     public positionCheckValue isPosiotionVerification(GameObject selectedObject, Vector2 interfacePosition, bool reverse) {
         // blockPosition을 구해놓는다.
         int[] blockPosition = new int[2];
-        int blockType = 0;
 
         // 개간연습을 위해 하드코딩되어진 부분을 바꾸는 것으로 수정함
-        blockType = int.Parse(selectedObject.name.Substring("newBlock0".Length));
+        int blockType = int.Parse(selectedObject.name.Substring("newBlock0".Length));
 
         // idx를 가져올 수 없으므로 blocktype값을 가져와서 체크해준다.
 
         getBlockPosition(ref blockPosition, interfacePosition, blockType, reverse);
         bool isBindingArea = false;
         bool[,] dataBlocks = new bool[4, 4];
-        if (reverse) {
-
-        }
-        int changeLayer = -1;
 
 
         // 예상되는 positioniong이 이상이 없는 지 확인
         // blockPosition[0], blockPosition[1]을 체크한다. 화면에 들어 있는지부터 확인한다.
         bool postionCheckUp = false;
-        if (0 <= blockPosition[0] && 8 > blockPosition[0] && 0 <= blockPosition[1] && 8 > blockPosition[1]) {
+        if (0 <= blockPosition[0] && fieldData.defaultIdxX > blockPosition[0] && 0 <= blockPosition[1] && fieldData.defaultIdxY > blockPosition[1]) {
             postionCheckUp = true;
         }
 
         // 블럭이 어떤 종류인가도 같이 retu n하도록 한다. (gameController는 더 이상의 정보를 받아오는데 불필요).
-        changeLayer = int.Parse(selectedObject.name.Substring("newBlock".Length, 1));
+        int blockIdx = int.Parse(selectedObject.name.Substring("newBlock".Length, 1));
 
         if (postionCheckUp) {
-            isBindingArea = true;
             getBlockData(ref dataBlocks, blockType, reverse);
             isBindingArea = isVerification(ref dataBlocks, ref blockPosition);
 
@@ -1411,7 +1394,7 @@ public class eventController : MonoBehaviour {
             isBindingArea = false;
         }
 
-        return new positionCheckValue(isBindingArea, blockPosition[0], blockPosition[1], blockType, changeLayer, ref dataBlocks);
+        return new positionCheckValue(isBindingArea, blockPosition[0], blockPosition[1], blockType, blockIdx, ref dataBlocks);
     }
 
     /**
