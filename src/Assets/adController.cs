@@ -56,7 +56,7 @@ public class adController : MonoBehaviour {
     }
 
     //테스트 광고
-    public void test2() {
+    public void showTestAD() {
         Advertisement.Show("video");
     }
 }

@@ -44,9 +44,9 @@ public class eventController1P : MonoBehaviour {
 	private bool adView;
 	private bool rewardedADActive;
 
-	private GameObject[] nextBlockObjArray = new GameObject[3];
-	private GameObject[] nextBlockObjCopyArray = new GameObject[3];
-	private bool[] nextBlockObjActive = new bool[3];
+	private GameObject[] nextBlockObjArray = new GameObject[interfaceData1P.nextBlockArraySize];
+	private GameObject[] nextBlockObjCopyArray = new GameObject[interfaceData1P.nextBlockArraySize];
+	private bool[] nextBlockObjActive = new bool[interfaceData1P.nextBlockArraySize];
 
 
 	// Use this for initialization
@@ -85,8 +85,8 @@ public class eventController1P : MonoBehaviour {
 
 		switch (stage) {
 		case 1:
-			for (int gameY = 0; gameY < 8; gameY++) {
-				for (int gameX = 0; gameX < 8; gameX++) {
+			for (int gameY = 0; gameY < fieldData.defaultIdxY; gameY++) {
+				for (int gameX = 0; gameX < fieldData.defaultIdxX; gameX++) {
 					if (gameY >= 2 && gameY < 6) {
 						if (gameX != 3) {
 							sEventController.setFieldData (gameX, gameY, Random.Range (1, 6));
@@ -110,8 +110,8 @@ public class eventController1P : MonoBehaviour {
 			nextBlockObjActive [blockIdx] = true;
 			break;
 		case 2:
-			for (int gameY = 0; gameY < 8; gameY++) {
-				for (int gameX = 0; gameX < 8; gameX++) {
+			for (int gameY = 0; gameY < fieldData.defaultIdxY; gameY++) {
+				for (int gameX = 0; gameX < fieldData.defaultIdxX; gameX++) {
 					if (gameY == 4 || gameX==3) {
 						if(gameX < 2 || gameX > 4 || gameY < 3 || gameY > 5)
 							sEventController.setFieldData (gameX, gameY, Random.Range (1, 6));
@@ -132,8 +132,8 @@ public class eventController1P : MonoBehaviour {
 			nextBlockObjActive [blockIdx] = true;
 			break;
 		case 3:
-			for (int gameY = 0; gameY < 8; gameY++) {
-				for (int gameX = 0; gameX < 8; gameX++) {
+			for (int gameY = 0; gameY < fieldData.defaultIdxY; gameY++) {
+				for (int gameX = 0; gameX < fieldData.defaultIdxX; gameX++) {
 					if (gameY >= 4 && gameY < 6) {
 						if ((gameY==4 && (gameX == 2 || gameX == 5)) || (gameY==5 && (gameX == 2 || gameX == 5))) {
 							sEventController.setFieldData (gameX, gameY, 0);
@@ -158,8 +158,8 @@ public class eventController1P : MonoBehaviour {
 			nextBlockObjActive [blockIdx] = false;
 			break;
 		case 4:
-			for (int gameY = 0; gameY < 8; gameY++) {
-				for (int gameX = 0; gameX < 8; gameX++) {
+			for (int gameY = 0; gameY < fieldData.defaultIdxY; gameY++) {
+				for (int gameX = 0; gameX < fieldData.defaultIdxX; gameX++) {
 					if (gameY == 5 || gameX==4) {
 						if(gameX < 2 || gameX > 4 || gameY < 3 || gameY > 5)
 							sEventController.setFieldData (gameX, gameY, Random.Range (1, 6));
@@ -251,8 +251,8 @@ public class eventController1P : MonoBehaviour {
 					pressTrigger = true;
 				} else if (touch.phase == TouchPhase.Ended) {
 					if (pressTrigger && !buttonPressTrigger) {
-						Vector3 TPmiddle = (Vector3)touch.position;
-						getClickedObj (TPmiddle);
+						Vector3 touchPosition = touch.position;
+						getClickedObj (touchPosition);
 						pressTrigger = false;
 					}else{
 						buttonPressTrigger = false;
@@ -264,17 +264,17 @@ public class eventController1P : MonoBehaviour {
 		else{
 			if (Input.touchCount > 0) {
 				Touch touch = Input.GetTouch (0);
-				Vector3 TPmiddle = (Vector3)touch.position;
+				Vector3 touchPosition = touch.position;
 				if (touch.phase == TouchPhase.Began) {
-                    selectedObject = getClickedObj(TPmiddle);
-                    blockSelectAction (touch, TPmiddle);
+                    selectedObject = getClickedObj(touchPosition);
+                    blockSelectAction (touch, touchPosition);
                     touchEndTrigger = false;
 				} else if (touch.phase == TouchPhase.Moved || touch.phase == TouchPhase.Stationary) {
 					if (selectedObject != null && pressFingerID == touch.fingerId) {
-						FieldOnHand (selectedObject,TPmiddle);		
+						FieldOnHand (selectedObject,touchPosition);		
 					}
 				} else if (touch.phase == TouchPhase.Ended) {
-					blockSetAction (selectedObject,TPmiddle);
+					blockSetAction (selectedObject,touchPosition);
 					touchEndTrigger = true;
 				}
 			}
@@ -298,29 +298,29 @@ public class eventController1P : MonoBehaviour {
 	private GameObject getClickedObj(Vector3 touchPosition){	
 		Vector3 worldPosition = sEventController.getTouchworldPosition (touchPosition);
 		GameObject resultObj = null;
-		Collider2D tPT = Physics2D.OverlapCircle ((Vector2)worldPosition, sEventController.LD, sEventController.layerMask);
-		if (tPT != null) {
+		Collider2D hit2D = Physics2D.OverlapCircle (worldPosition, sEventController.LD, sEventController.layerMask);
+		if (hit2D != null) {
 			if (sEventController.touchBlock) {
-				if (tPT.tag == "popupMask" && sInterfaceData1P.isShowPopup () && !touchBlockByADS && !sInterfaceData1P.isShowGameoverPopup()) {
+				if (hit2D.tag == "popupMask" && sInterfaceData1P.isShowPopup () && !touchBlockByADS && !sInterfaceData1P.isShowGameoverPopup()) {
 					if (isPopupOutTouch (worldPosition)) {
 						sInterfaceData1P.hideAllPopup ();
 						sEventController.touchBlock = false;
 						Debug.Log ("closeAllPopup");
 					}					
 				}								
-			} else if (tPT.tag == "presetBlock") {
-				int nextBlockidx = int.Parse (tPT.name.Substring ("newBlock".Length, 1));
+			} else if (hit2D.tag == "presetBlock") {
+				int nextBlockidx = int.Parse (hit2D.name.Substring ("newBlock".Length, 1));
 				if (nextBlockObjActive [nextBlockidx]) {
-			    	resultObj = tPT.gameObject;
+			    	resultObj = hit2D.gameObject;
 				} else {
 					Debug.Log ("움직일 수 없는 블럭");
 				}
-			} else if (tPT.tag == "rotateButton") {
+			} else if (hit2D.tag == "rotateButton") {
 				if (sInterfaceData1P.getRotateCount () > 0) {
 					bool nextProcess = true;
 					if (isTutorial) {
-						int rotDotPosX = int.Parse (tPT.name.Substring ("rotateButton".Length));
-						int rotDotPosY = int.Parse (tPT.transform.parent.name.Substring ("RTDotRow".Length));
+						int rotDotPosX = int.Parse (hit2D.name.Substring ("rotateButton".Length));
+						int rotDotPosY = int.Parse (hit2D.transform.parent.name.Substring ("RTDotRow".Length));
 						rotDotPosX *= 2;
 						rotDotPosY *= 2;
 						if (rotDotPosX == 2 && rotDotPosY == 4) {
@@ -335,7 +335,7 @@ public class eventController1P : MonoBehaviour {
 						}
 					}
 					if (nextProcess) {
-						sEventController.blockRotateAction (tPT, rotateAfterFunction, null);
+						sEventController.blockRotateAction (hit2D, rotateAfterFunction, null);
 					}
 				}
 			} 
@@ -381,21 +381,21 @@ public class eventController1P : MonoBehaviour {
 				}
 			}
 		} else {
-			int tmpv = PlayerPrefs.GetInt("totalRotateCount",0);
-			if(tmpv<=2240){incrementAchievement ("Pisces");}
-			if(tmpv<=1920){incrementAchievement ("Aquarius");}
-			if(tmpv<=1600){incrementAchievement ("Capricorn");}
-			if(tmpv<=1280){incrementAchievement ("Sagittarius");}
-			if(tmpv<=960){incrementAchievement ("Scorpio");}
-			if(tmpv<=640){incrementAchievement ("Libra");}
-			if(tmpv<=320){incrementAchievement ("Virgo");}
-			if(tmpv<=160){incrementAchievement ("Leo");}
-			if(tmpv<=80){incrementAchievement ("Cancer");}
-			if(tmpv<=40){incrementAchievement ("Gemini");}
-			if(tmpv<=20){incrementAchievement ("Taurus");}
-			if(tmpv<=10){incrementAchievement ("Aries");}
-			tmpv++;
-			PlayerPrefs.SetInt("totalRotateCount",tmpv);
+			int totalRotateCount = PlayerPrefs.GetInt("totalRotateCount",0);
+			if(totalRotateCount<=2240){incrementAchievement ("Pisces");}
+			if(totalRotateCount<=1920){incrementAchievement ("Aquarius");}
+			if(totalRotateCount<=1600){incrementAchievement ("Capricorn");}
+			if(totalRotateCount<=1280){incrementAchievement ("Sagittarius");}
+			if(totalRotateCount<=960){incrementAchievement ("Scorpio");}
+			if(totalRotateCount<=640){incrementAchievement ("Libra");}
+			if(totalRotateCount<=320){incrementAchievement ("Virgo");}
+			if(totalRotateCount<=160){incrementAchievement ("Leo");}
+			if(totalRotateCount<=80){incrementAchievement ("Cancer");}
+			if(totalRotateCount<=40){incrementAchievement ("Gemini");}
+			if(totalRotateCount<=20){incrementAchievement ("Taurus");}
+			if(totalRotateCount<=10){incrementAchievement ("Aries");}
+			totalRotateCount++;
+			PlayerPrefs.SetInt("totalRotateCount",totalRotateCount);
 
 			int[] breakCheckArray = new int[2];
 			sEventController.breakCheck (ref breakCheckArray, rotDotPosX, rotDotPosY, true,null,breakAnimationAfterAction,1,false);
@@ -411,27 +411,26 @@ public class eventController1P : MonoBehaviour {
 			interfacePosition = sEventController.addYPosition (selectedObject, interfacePosition, true);
 			selectedObject.transform.position = sEventController.getTouchworldPosition (interfacePosition);
 			int[] fingerPos = new int[2];
-			int typeValue=0;
-			typeValue = int.Parse(selectedObject.name.Substring ("newBlock0".Length));
+			int typeValue = int.Parse(selectedObject.name.Substring ("newBlock0".Length));
 			sEventController.getBlockPosition (ref fingerPos, interfacePosition,typeValue,false);
 			if (fingerPos [0] != this.beforePositionX || fingerPos [1] != this.beforePositionY) {
 				this.beforePositionX = fingerPos [0];
 				this.beforePositionY = fingerPos [1];
-				eventController.positionCheckValue IemPC = sEventController.isPosiotionVerification (selectedObject, interfacePosition,false);
+				eventController.positionCheckValue positionCheck = sEventController.isPosiotionVerification (selectedObject, interfacePosition,false);
 				sEventController.refreshField ();
-				if (IemPC.PosiotionVerification) {
-					GameObject resignBlock = nextBlockObjCopyArray [IemPC.blockIdx];
+				if (positionCheck.PosiotionVerification) {
+					GameObject resignBlock = nextBlockObjCopyArray [positionCheck.blockIdx];
 					if (!resignBlock.activeSelf) {
 						resignBlock.SetActive (true);
 					}
 					
-					fingerPos [0] = IemPC.posx;
-					fingerPos [1] = IemPC.posy;
-					resignBlock.transform.position = sEventController.getBlockPositionVector (ref fingerPos, IemPC.blockType,false);
+					fingerPos [0] = positionCheck.posx;
+					fingerPos [1] = positionCheck.posy;
+					resignBlock.transform.position = sEventController.getBlockPositionVector (ref fingerPos, positionCheck.blockType,false);
 					
-					sEventController.previewBreakLine (IemPC.posx, IemPC.posy, IemPC.blockType,false);
+					sEventController.previewBreakLine (positionCheck.posx, positionCheck.posy, positionCheck.blockType,false);
 				} else {
-					GameObject newObjectCopy = nextBlockObjCopyArray [IemPC.blockIdx];
+					GameObject newObjectCopy = nextBlockObjCopyArray [positionCheck.blockIdx];
 					if (newObjectCopy.activeSelf) {
 						newObjectCopy.SetActive (false);
 					}
@@ -445,18 +444,18 @@ public class eventController1P : MonoBehaviour {
 			soundController.instance.playTouchSE ();
 			interfacePosition = sEventController.addYPosition (selectedObject, interfacePosition, true);
 			
-			eventController.positionCheckValue IemPC = sEventController.isPosiotionVerification (selectedObject, interfacePosition,false);
+			eventController.positionCheckValue positionCheck = sEventController.isPosiotionVerification (selectedObject, interfacePosition,false);
 
-			if (IemPC.PosiotionVerification) {
+			if (positionCheck.PosiotionVerification) {
 				for (int y = 0; y < 4; y++) {
 			 		for (int x = 0; x < 4; x++) {
-						if (IemPC.blockShape [y, x]) {
-							sEventController.setFieldData (IemPC.posx - 1 + y, IemPC.posy - 1 + x, IemPC.blockType + 1);
+						if (positionCheck.blockShape [y, x]) {
+							sEventController.setFieldData (positionCheck.posx - 1 + y, positionCheck.posy - 1 + x, positionCheck.blockType + 1);
 						}
 					}	
 				}
 				int addScore = 0;
-				switch (IemPC.blockType) {
+				switch (positionCheck.blockType) {
 				case 0: addScore = 1; break;
 				case 1: addScore = 2; break;
 				case 2: case 3: addScore = 3; break;
@@ -469,14 +468,14 @@ public class eventController1P : MonoBehaviour {
 				}
 				checkAndPlayFaceAnimation ();
 				
-				GameObject.Destroy (nextBlockObjArray [IemPC.blockIdx]);
-				GameObject.Destroy (nextBlockObjCopyArray [IemPC.blockIdx]);
-				nextBlockObjArray [IemPC.blockIdx] = null;
+				GameObject.Destroy (nextBlockObjArray [positionCheck.blockIdx]);
+				GameObject.Destroy (nextBlockObjCopyArray [positionCheck.blockIdx]);
+				nextBlockObjArray [positionCheck.blockIdx] = null;
 				
 				
 				int[] breakCheckArray = new int[2];
 				sEventController.hideHint ();
-				sEventController.breakCheck (ref breakCheckArray, IemPC.posx, IemPC.posy, false,null,breakAnimationAfterAction,addScore,false);
+				sEventController.breakCheck (ref breakCheckArray, positionCheck.posx, positionCheck.posy, false,null,breakAnimationAfterAction,addScore,false);
 			} else {
 				selectedObject.transform.localScale = new Vector3 (blockZoomSize, blockZoomSize, 1);
 				int nextblockidx = int.Parse (selectedObject.name.Substring ("newBlock".Length, 1));
@@ -548,15 +547,12 @@ public class eventController1P : MonoBehaviour {
 			result = true;
 		} else {
 			GameObject popupCanvas = GameObject.Find ("popupCanvas");
-			float PCratio = popupCanvas.transform.localScale.x;
-			boardSize *= PCratio;
+			float popupCanvasScale = popupCanvas.transform.localScale.x;
+			boardSize *= popupCanvasScale;
 			float xSize = boardSize.x / 2;
 			float ySize = boardSize.y / 2;
-			bool xcheck = false;
-			bool ycheck = false;
-
-			xcheck = touchPosition.x < xSize * -1 || touchPosition.x > xSize;
-			ycheck = touchPosition.y < ySize * -1 || touchPosition.y > ySize;
+			bool xcheck = touchPosition.x < xSize * -1 || touchPosition.x > xSize;
+			bool ycheck = touchPosition.y < ySize * -1 || touchPosition.y > ySize;
 			result = xcheck || ycheck;
 
 		}
@@ -604,7 +600,7 @@ public class eventController1P : MonoBehaviour {
 	
 	public void makeBlockAction(){
 		int beforeBlockValue=0;
-		for (int nextblock = 0; nextblock < 3; nextblock++) {
+		for (int nextblock = 0; nextblock < interfaceData1P.nextBlockArraySize; nextblock++) {
 			int blockType = UnityEngine.Random.Range (0, sEventController.blockPresetCount);
 			if (nextblock == 0 || beforeBlockValue != blockType) {
 				beforeBlockValue = blockType;
@@ -686,7 +682,7 @@ public class eventController1P : MonoBehaviour {
 	private void refreshNextBlock(){
 
 		bool newBlockMake = true;
-		for (int nextblock = 0; nextblock < 3; nextblock++) {
+		for (int nextblock = 0; nextblock < interfaceData1P.nextBlockArraySize; nextblock++) {
 			if(nextBlockObjArray[nextblock]!=null){
 				newBlockMake=false;
 			}
@@ -710,7 +706,7 @@ public class eventController1P : MonoBehaviour {
 		btnSet1.SetActive (true);
 		btnSet2.SetActive (false);
 		
-		for (int newObjectidx = 0; newObjectidx < 3; newObjectidx++) {
+		for (int newObjectidx = 0; newObjectidx < interfaceData1P.nextBlockArraySize; newObjectidx++) {
 			if (nextBlockObjArray [newObjectidx] != null) {
 				GameObject.Destroy (nextBlockObjArray [newObjectidx]);
 				GameObject.Destroy (nextBlockObjCopyArray [newObjectidx]);
@@ -741,37 +737,36 @@ public class eventController1P : MonoBehaviour {
 
 	private bool isNotMove(){
 		bool result = false;
-		bool dummyEnd = true;
-		bool hintAvailable = false;
-		int[,] dummyEndArray = new int[3,3];
-		for(int nextBlockCount=0;nextBlockCount<3;nextBlockCount++){
+		bool searching = true;
+		int[,] possibleBlocks = new int[interfaceData1P.nextBlockArraySize,3];
+		for(int nextBlockCount=0;nextBlockCount<interfaceData1P.nextBlockArraySize;nextBlockCount++){
 			if(nextBlockObjArray[nextBlockCount]!=null){
 				bool calResult = false;
-				bool dummyAvailable = false;
-				bool dummyTrigger = false;
+				bool blockAvailable = false;
+				bool foundOnce = false;
 				bool[,] blockShape = new bool[4,4];
 				int[] posXY = new int[2];
 				int typeValue = int.Parse(nextBlockObjArray[nextBlockCount].name.Substring("newBlock0".Length));
 				sEventController.getBlockData(ref blockShape,typeValue,false);
-				dummyEnd = true;
-				for(int gameY=0;gameY<8;gameY++){
-					if(dummyEnd){
+				searching = true;
+				for(int gameY=0;gameY<fieldData.defaultIdxY;gameY++){
+					if(searching){
 						posXY[1] = gameY;
-						for(int gameX=0;gameX<8;gameX++){
+						for(int gameX=0;gameX<fieldData.defaultIdxX;gameX++){
 							posXY[0] = gameX;
 							calResult = sEventController.isVerification (ref blockShape, ref posXY);
 							if(calResult){
-								if(dummyTrigger){
-									dummyEnd=false;
-									dummyEndArray[nextBlockCount,0]=2;
+								if(foundOnce){
+									searching=false;
+									possibleBlocks[nextBlockCount,0]=2;
 									break;
 								}
-								dummyTrigger=true;
-								dummyEndArray[nextBlockCount,0]=1;
-								dummyEndArray[nextBlockCount,1]=gameY;
-								dummyEndArray[nextBlockCount,2]=gameX;
+								foundOnce=true;
+								possibleBlocks[nextBlockCount,0]=1;
+								possibleBlocks[nextBlockCount,1]=gameY;
+								possibleBlocks[nextBlockCount,2]=gameX;
 								result=true;
-								dummyAvailable=true;
+								blockAvailable=true;
 							}
 						}					
 					}
@@ -779,17 +774,17 @@ public class eventController1P : MonoBehaviour {
 						break;
 					}
 				}
-				nextBlockObjActive[nextBlockCount] = dummyAvailable;
-				notMoveAction( !dummyAvailable,nextBlockCount);
+				nextBlockObjActive[nextBlockCount] = blockAvailable;
+				notMoveAction( !blockAvailable,nextBlockCount);
 			}
 		}
 		bool resultEndCheck = false;
 		int resultCount = 0;
-		for (int notMoveCheckValue = 0; notMoveCheckValue < 3; notMoveCheckValue++) {
-			if(dummyEndArray[notMoveCheckValue,0]==2){
+		for (int notMoveCheckValue = 0; notMoveCheckValue < interfaceData1P.nextBlockArraySize; notMoveCheckValue++) {
+			if(possibleBlocks[notMoveCheckValue,0]==2){
 				resultEndCheck = false;
 				break;
-			}else if(dummyEndArray[notMoveCheckValue,0]==1){	
+			}else if(possibleBlocks[notMoveCheckValue,0]==1){	
 				if(resultEndCheck){
 					resultEndCheck=false;
 					break;
@@ -800,12 +795,11 @@ public class eventController1P : MonoBehaviour {
 			}
 		}
 		if (resultEndCheck) {
-			Debug.Log (dummyEndArray [resultCount, 1] + "," + dummyEndArray [resultCount, 2] + "확인");
+			Debug.Log (possibleBlocks [resultCount, 1] + "," + possibleBlocks [resultCount, 2] + "확인");
 			int nextBlockidx = int.Parse (nextBlockObjArray [resultCount].name.Substring ("newBlock0".Length));
-			sEventController.showHint (true, dummyEndArray [resultCount, 2], dummyEndArray [resultCount, 1],nextBlockidx,false);			
+			sEventController.showHint (true, possibleBlocks [resultCount, 2], possibleBlocks [resultCount, 1],nextBlockidx,false);			
 		}
-		hintAvailable = !result;
-		return hintAvailable;
+		return !result;
 	}
 
 	public void notMoveCheckAction(){
@@ -968,23 +962,23 @@ public class eventController1P : MonoBehaviour {
 		faceicon2.sprite = Resources.Load<Sprite> (spriteName);
 
 		GameObject faceIcon = sInterfaceData1P.faceGetPopup.transform.FindChild ("faceSet/face_icon").gameObject;
-		SpriteRenderer FISR = faceIcon.GetComponent<SpriteRenderer> ();
+		SpriteRenderer faceIconRenderer = faceIcon.GetComponent<SpriteRenderer> ();
 		spriteName = "Sprites/face_icon/face_icon_" + iconIndex.ToString ();
-		FISR.sprite = Resources.Load<Sprite> (spriteName);
+		faceIconRenderer.sprite = Resources.Load<Sprite> (spriteName);
 
-		Animator FSANI = faceSet.GetComponent<Animator> ();
-		Animator FSANI2 = faceSet2.GetComponent<Animator> ();
+		Animator faceSetAnimator = faceSet.GetComponent<Animator> ();
+		Animator faceSet2Animator = faceSet2.GetComponent<Animator> ();
 		sInterfaceData1P.popupMask.SetActive (true);
 		sInterfaceData1P.faceGetPopup.SetActive (true);
 		yield return new WaitForSeconds (1.3f);
 		sInterfaceData1P.popupMask.SetActive (false);
 		faceSet2.SetActive (true);
-		FSANI.SetBool ("play", true);
+		faceSetAnimator.SetBool ("play", true);
 		yield return new WaitForSeconds (0.3f);
-		FSANI2.SetBool ("play", true);
+		faceSet2Animator.SetBool ("play", true);
 		yield return new WaitForSeconds (0.5f);
-		FSANI.SetBool ("play", false);
-		FSANI2.SetBool ("play", false);
+		faceSetAnimator.SetBool ("play", false);
+		faceSet2Animator.SetBool ("play", false);
 
 		sInterfaceData1P.faceGetPopup.SetActive (false);
 	}
@@ -1001,10 +995,10 @@ public class eventController1P : MonoBehaviour {
 	}
 
 	private IEnumerator playAddScoreFace(){
-		Animator FCBAnimator = faceChangeButton.GetComponent<Animator>();
-		FCBAnimator.SetBool("getScore",true);
+		Animator faceButtonAnimator = faceChangeButton.GetComponent<Animator>();
+		faceButtonAnimator.SetBool("getScore",true);
 		yield return new WaitForSeconds(0.5f);
-		FCBAnimator.SetBool("getScore",false);
+		faceButtonAnimator.SetBool("getScore",false);
 	}
 
 
@@ -1038,7 +1032,7 @@ public class eventController1P : MonoBehaviour {
 	}
 
 	public void testADSMaskMode(){
-		adController.instance.test2 ();
+		adController.instance.showTestAD ();
 		StartCoroutine (lockAndUnlock());
 	}
 }
