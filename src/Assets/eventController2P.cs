@@ -22,9 +22,9 @@ public class eventController2P : MonoBehaviour {
 	private int beforePositionY = -1;
 	private float blockZoomSize = 0.4f;
 
-	private GameObject[] nextBlockObjArray = new GameObject[6];
-	private GameObject[] nextBlockObjCopyArray = new GameObject[6];
-	private bool[] nextBlockObjActive = new bool[6];
+	private GameObject[] nextBlockObjArray = new GameObject[interfaceData2P.nextBlockArraySize];
+	private GameObject[] nextBlockObjCopyArray = new GameObject[interfaceData2P.nextBlockArraySize];
+	private bool[] nextBlockObjActive = new bool[interfaceData2P.nextBlockArraySize];
 
 	private int[] nextBlockIndexs = new int[100];
 	private bool is1PTurn = true;
@@ -60,8 +60,6 @@ public class eventController2P : MonoBehaviour {
 		sEventController.gameReady(2);
 
 		interfaceReady();
-
-		GameObject soundControllerObject = GameObject.Find ("soundController");
 	}
 
 	void Update(){
@@ -147,11 +145,8 @@ public class eventController2P : MonoBehaviour {
 			float popupSizeHalfX = popupSize.x / 2;
 			float popupSizeHalfY = popupSize.y / 2;
 
-			bool popupXRange = false;
-			bool popupYRange = false;
-
-			popupXRange = touchPosition.x < popupSizeHalfX * -1 || touchPosition.x > popupSizeHalfX;
-			popupYRange = touchPosition.y < popupSizeHalfY * -1 || touchPosition.y > popupSizeHalfY;
+			bool popupXRange = touchPosition.x < popupSizeHalfX * -1 || touchPosition.x > popupSizeHalfX;
+			bool popupYRange = touchPosition.y < popupSizeHalfY * -1 || touchPosition.y > popupSizeHalfY;
 			trigger = popupXRange || popupYRange;
 		}
 
@@ -272,8 +267,6 @@ public class eventController2P : MonoBehaviour {
 		int nowScore = sInterfaceData2P.getScore (is1PTurn);
 		if (nowScore >= winScore) {
 			//게임 끝났으니 게임오버 팝업 출력
-			int getPlayer1Score = sInterfaceData2P.getScore (true);
-			int getPlayer2Score = sInterfaceData2P.getScore (false);
 			showGameoverPopup ();
 		} else if (!turnEnd) {	//블럭을 놓지 않은 상태로 턴이 넘어가는 경우는 제외
 			//노무브 상태 검증
@@ -293,8 +286,6 @@ public class eventController2P : MonoBehaviour {
 	}
 
 	void refreshInterface() {
-		GameObject gameCanvas = GameObject.Find ("gameCanvas");
-
 		//필요한 인터페이스에 데이터를 전송하는 위치(다른 곳에서 중앙 처리하던 것)
 		interface1P.SendMessage ("setRotateCount", sInterfaceData2P.getRotateCount (true));
 		interface2P.SendMessage ("setRotateCount", sInterfaceData2P.getRotateCount (false));
@@ -312,8 +303,6 @@ public class eventController2P : MonoBehaviour {
 
 	//게임 판 위에 있는 하단의 0~5번 타겟 포지션에 필요한 블럭을 생성시키는 역할
 	public void makeBlockAction() {	//Public(rotateBackCall & restart) / makeNewBlockEvent
-		int addBlockIdx = 0;
-
 		int startIndex, endIndex;
 		if (is1PTurn) {
 			startIndex = 0;
@@ -339,7 +328,6 @@ public class eventController2P : MonoBehaviour {
 						block2PIdx = 0;
 					}
 				}
-				addBlockIdx = blockPresetJumpCount;
 
 				Vector3 tempTargetObjectPos = gameObject.transform.TransformDirection (sEventController.newBlockPos [i].transform.position);
 
@@ -361,12 +349,11 @@ public class eventController2P : MonoBehaviour {
 
 	//새로운 블럭이 생성되었을때 혹은 판에 변화가 생겼을때 현재 생성된 블럭이 판에 들어가는지 확인
 	private bool isNotMove() {
-		bool notMoveTrigger = false;
-		bool oneBlockTrigger = true;
-		bool noMoveBlockTrigger = false;
+		bool searching = true;
+		bool anyBlockAvailable = false;
 
 		//0은 놓을 수 없는 블럭, 1은 한 곳에만 놓을 수 있는 블럭, 2는 여러 곳에 놓을 수 있는 블럭
-		int[,] posibleBlocks = new int[6,3];
+		int[,] posibleBlocks = new int[interfaceData2P.nextBlockArraySize,3];
 
 		int startIndex, endIndex;
 		if (is1PTurn) {
@@ -380,40 +367,39 @@ public class eventController2P : MonoBehaviour {
 		for (int i = startIndex; i <= endIndex; i++) {
 			if (nextBlockObjArray [i] != null) {
 				bool nextBlockTrigger = false;
-				bool noMoveBlockTrigger_2 = false;
-				bool oneBlockTrigger_2 = false;
+				bool blockAvailable = false;
+				bool foundOnce = false;
 
 				bool[,] blockData = new bool[4, 4];
 
 				int[] checkNumArr = new int[2];	//[0] = x, [1] = y
 
-				int nextBlockIdx = 0;
-				nextBlockIdx = int.Parse (nextBlockObjArray [i].name.Substring ("newBlock0".Length));
+				int nextBlockIdx = int.Parse (nextBlockObjArray [i].name.Substring ("newBlock0".Length));
 
 				sEventController.getBlockData (ref blockData, nextBlockIdx, !is1PTurn);
 
-				oneBlockTrigger = true;
+				searching = true;
 
-				for (int idx_y = 0; idx_y < 8; idx_y++) {
-					if (oneBlockTrigger) {
+				for (int idx_y = 0; idx_y < fieldData.defaultIdxY; idx_y++) {
+					if (searching) {
 						checkNumArr [1] = idx_y;	//검증에 필요한 데이터(block에 Y축 데이터)
-						for (int idx_x = 0; idx_x < 8; idx_x++) {
+						for (int idx_x = 0; idx_x < fieldData.defaultIdxX; idx_x++) {
 							checkNumArr[0] = idx_x;	//검증에 필요한 데이터(block에 X축 데이터)
 							nextBlockTrigger = sEventController.isVerification (ref blockData, ref checkNumArr);
 							if (nextBlockTrigger) {
 								//적어도 한가지 조건으로 놓을 수 있음
-								if (oneBlockTrigger_2) {
+								if (foundOnce) {
 									//둘중 하나만 가져야하는데 2개 있을때
-									oneBlockTrigger = false;
+									searching = false;
 									posibleBlocks [i, 0] = 2;
 									break;
 								} else {
 									posibleBlocks [i, 0] = 1;
 									posibleBlocks [i, 1] = idx_y;
 									posibleBlocks [i, 2] = idx_x;
-									oneBlockTrigger_2 = true;
-									noMoveBlockTrigger = true;
-									noMoveBlockTrigger_2 = true;
+									foundOnce = true;
+									anyBlockAvailable = true;
+									blockAvailable = true;
 								}
 							}
 						}
@@ -421,15 +407,15 @@ public class eventController2P : MonoBehaviour {
 						break;
 					}
 				}
-				nextBlockObjActive [i] = noMoveBlockTrigger_2;
-				notMoveAction (!noMoveBlockTrigger_2, i);
+				nextBlockObjActive [i] = blockAvailable;
+				notMoveAction (!blockAvailable, i);
 			}
 		}
 
 		bool isHintBlock = false;
 		int hintBlockIdx = 0;
 
-		for (int i = 0; i < 6; i++) {
+		for (int i = 0; i < interfaceData2P.nextBlockArraySize; i++) {
 			if (posibleBlocks [i, 0] == 2) {
 				//2개 이상 한번에 놓을 수 있음 - 힌트 처리를 하지 않음
 				isHintBlock = false;
@@ -447,14 +433,12 @@ public class eventController2P : MonoBehaviour {
 		}
 
 		if (isHintBlock) {
-			int nextBlockIdx = 0;
-			nextBlockIdx = int.Parse (nextBlockObjArray [hintBlockIdx].name.Substring ("newBlock0".Length));
+			int nextBlockIdx = int.Parse (nextBlockObjArray [hintBlockIdx].name.Substring ("newBlock0".Length));
 			sEventController.showHint (true, posibleBlocks [hintBlockIdx, 2], posibleBlocks [hintBlockIdx, 1], nextBlockIdx, !is1PTurn);
 		}
 
 
-		notMoveTrigger = !noMoveBlockTrigger;
-		return notMoveTrigger;
+		return !anyBlockAvailable;
 	}
 
 	//판에 놓을 수 없는 블럭일때 회색 컬러로 표시하는 역할
@@ -497,8 +481,7 @@ public class eventController2P : MonoBehaviour {
 		}
 		refreshAll (true);
 
-		if (sInterfaceData2P.isShowGameoverPopup ()) {
-		} else {
+		if (!sInterfaceData2P.isShowGameoverPopup ()) {
 			is1PTurn = !is1PTurn;
 			sInterfaceData2P.setRotateCount (is1PTurn, 3);
 			flipUseBlockColor ();
@@ -529,7 +512,7 @@ public class eventController2P : MonoBehaviour {
 
 	private void flipUseBlockColor() {
 		bool isPossible = false;
-		for (int i = 0; i < 6; i++) {
+		for (int i = 0; i < interfaceData2P.nextBlockArraySize; i++) {
 			isPossible = isPossobleBlockIdx (i);
 			if (nextBlockObjArray [i] != null) {
 				GameObject tempObject = nextBlockObjArray [i];
@@ -622,11 +605,9 @@ public class eventController2P : MonoBehaviour {
 
 				//브레이크 체크
 				int[] breakCheckArr = new int[2];
-				breakAnimationBeforeFunc breakAnimationBeforeFuncInsert = new breakAnimationBeforeFunc (breakAnimationBeforeAction);
-				breakAnimationAfterFunc breakAnimationAfterFuncInsert = new breakAnimationAfterFunc (breakAnimationAfterAction);
 				eventStartedTurn = is1PTurn;
 				sEventController.breakCheck (ref breakCheckArr, positionCheck.posx, positionCheck.posy, 
-					false, breakAnimationBeforeFuncInsert, breakAnimationAfterFuncInsert, addScorePoint, !is1PTurn);
+					false, breakAnimationBeforeAction, breakAnimationAfterAction, addScorePoint, !is1PTurn);
 				sEventController.hideHint ();
 			} else {
 				selectedObject.transform.localScale = new Vector3 (blockZoomSize, blockZoomSize, 1);
@@ -663,8 +644,7 @@ public class eventController2P : MonoBehaviour {
 			interfacePosition = sEventController.addYPosition (selectedObject, interfacePosition, is1PTurn);
 			selectedObject.transform.position = sEventController.getTouchworldPosition (interfacePosition);
 			int[] tempPos = new int[2];
-			int tempBlockIndex = 0;
-			tempBlockIndex = int.Parse (selectedObject.name.Substring ("newBlock0".Length));
+			int tempBlockIndex = int.Parse (selectedObject.name.Substring ("newBlock0".Length));
 			sEventController.getBlockPosition (ref tempPos, interfacePosition, tempBlockIndex, !is1PTurn);
 			if (tempPos [0] != beforePositionX || tempPos [1] != beforePositionY) {
 				beforePositionX = tempPos [0];
@@ -716,18 +696,16 @@ public class eventController2P : MonoBehaviour {
 					}
 				}
 			} else if (hit2D.tag == "presetBlock") {
-				int next1Pblock_idx = int.Parse (hit2D.name.Substring ("newBlock".Length, 1));
-				if (nextBlockObjActive [next1Pblock_idx]) {
+				int nextBlockIdx = int.Parse (hit2D.name.Substring ("newBlock".Length, 1));
+				if (nextBlockObjActive [nextBlockIdx]) {
 					returnObject = hit2D.gameObject;
 				} else {
 					Debug.Log ("움직일 수 없는 블럭");
 				}
 			} else if (hit2D.tag == "rotateButton") {
 				if (sInterfaceData2P.getRotateCount (is1PTurn) > 0) {
-					starRotataionAfterFunc starRotataionAfterFuncInsert = new starRotataionAfterFunc (rotateAfterFunction);
-					starRotataionBeforeFunc starRotataionBeforeFuncInsert = new starRotataionBeforeFunc (rotateBeforeFunction);
 					eventStartedTurn = is1PTurn;
-					sEventController.blockRotateAction (hit2D, starRotataionAfterFuncInsert, starRotataionBeforeFuncInsert);
+					sEventController.blockRotateAction (hit2D, rotateAfterFunction, rotateBeforeFunction);
 				}
 			}
 		}
@@ -746,10 +724,8 @@ public class eventController2P : MonoBehaviour {
 	public void rotateAfterFunction(int rotDotPosX, int rotDotPosY) {
 		int[] breakCheckArr = new int[2];
 
-		breakAnimationBeforeFunc breakAnimationBeforeFuncInsert = new breakAnimationBeforeFunc (breakAnimationBeforeAction);
-		breakAnimationAfterFunc breakAnimationAfterFuncInsert = new breakAnimationAfterFunc (breakAnimationAfterAction);
 		sEventController.breakCheck (ref breakCheckArr, rotDotPosX, rotDotPosY, true,
-			breakAnimationBeforeFuncInsert, breakAnimationAfterFuncInsert, 1, !is1PTurn);
+			breakAnimationBeforeAction, breakAnimationAfterAction, 1, !is1PTurn);
 	}
 	#endregion 터치와 버튼의 상호작용(핵심)
 
@@ -768,14 +744,14 @@ public class eventController2P : MonoBehaviour {
 
 	#region Popup Method
 	//pause 팝업 시 선택에 따라 데이터를 처리하는 로직
-	public void showPausePopup(bool collerIs1P) {
+	public void showPausePopup(bool callerIs1P) {
 		buttonPressTrigger = true;
 		if(!sEventController.touchBlock) {
 			adController.instance.netWorkCheck ();
 			sEventController.touchBlock = true;
 			int player1Score = sInterfaceData2P.getScore (true);
 			int player2Score = sInterfaceData2P.getScore (false);
-			sInterfaceData2P.showPausePopup (winScore, player1Score, player2Score, collerIs1P);
+			sInterfaceData2P.showPausePopup (winScore, player1Score, player2Score, callerIs1P);
 			if (is1PTurn) {
 				interface1P.SendMessage ("pauseCall");
 			} else {

@@ -48,14 +48,12 @@ public class interfaceData2P : MonoBehaviour {
     }
 
     public Vector2 getActivePopupSize() {
-        Vector2 AcPoSize = Vector2.zero;
+        Vector2 activePopupSize = Vector2.zero;
         if (pausePopup.activeSelf) {
             RectTransform popupRect = (RectTransform)pausePopup.transform;
-            AcPoSize = new Vector2(popupRect.rect.width, popupRect.rect.height);
-        } else {
-
+            activePopupSize = new Vector2(popupRect.rect.width, popupRect.rect.height);
         }
-        return AcPoSize;
+        return activePopupSize;
     }
 
     public void hideAllPopup() {
@@ -136,14 +134,14 @@ public class interfaceData2P : MonoBehaviour {
     public void showGameoverPopup(int winScore, int score1p, int score2p) {
         soundController.instance.playGameoverSE();
      
-        Text scoreText1p = gameoverPopup.transform.Find("ui_pause_1pWinScore").gameObject.GetComponent<Text>();
-        Text scoreText1p2 = gameoverPopup.transform.Find("ui_pause_1pscore").gameObject.GetComponent<Text>();
-        Text scoreText2p = gameoverPopup.transform.Find("ui_pause_2pWinScore").gameObject.GetComponent<Text>();
-        Text scoreText2p2 = gameoverPopup.transform.Find("ui_pause_2pscore").gameObject.GetComponent<Text>();
-        scoreText1p.text = winScore.ToString();
-        scoreText2p.text = winScore.ToString();
-        scoreText1p2.text = score1p.ToString();
-        scoreText2p2.text = score2p.ToString();
+        Text winScoreText1p = gameoverPopup.transform.Find("ui_pause_1pWinScore").gameObject.GetComponent<Text>();
+        Text scoreText1p = gameoverPopup.transform.Find("ui_pause_1pscore").gameObject.GetComponent<Text>();
+        Text winScoreText2p = gameoverPopup.transform.Find("ui_pause_2pWinScore").gameObject.GetComponent<Text>();
+        Text scoreText2p = gameoverPopup.transform.Find("ui_pause_2pscore").gameObject.GetComponent<Text>();
+        winScoreText1p.text = winScore.ToString();
+        winScoreText2p.text = winScore.ToString();
+        scoreText1p.text = score1p.ToString();
+        scoreText2p.text = score2p.ToString();
         bool is1PWin = score1p > score2p;
         gameoverPopup.transform.Find("1pWin").gameObject.SetActive(is1PWin);
         gameoverPopup.transform.Find("2pWin").gameObject.SetActive(!is1PWin);
@@ -178,18 +176,18 @@ public class interfaceData2P : MonoBehaviour {
         return popupMask.activeSelf;
     }
 
-    public void showPausePopup(int winScore, int score1p, int score2p, bool collerIs1P) {
+    public void showPausePopup(int winScore, int score1p, int score2p, bool callerIs1P) {
         soundController.instance.playButtonSE();
    
-        Text scoreText1p = pausePopup.transform.Find("ui_pause_1pWinScore").gameObject.GetComponent<Text>();
-        Text scoreText1p2 = pausePopup.transform.Find("ui_pause_1pscore").gameObject.GetComponent<Text>();
-        Text scoreText2p = pausePopup.transform.Find("ui_pause_2pWinScore").gameObject.GetComponent<Text>();
-        Text scoreText2p2 = pausePopup.transform.Find("ui_pause_2pscore").gameObject.GetComponent<Text>();
-        scoreText1p.text = winScore.ToString();
-        scoreText2p.text = winScore.ToString();
-        scoreText1p2.text = score1p.ToString();
-        scoreText2p2.text = score2p.ToString();
-        if (collerIs1P) {
+        Text winScoreText1p = pausePopup.transform.Find("ui_pause_1pWinScore").gameObject.GetComponent<Text>();
+        Text scoreText1p = pausePopup.transform.Find("ui_pause_1pscore").gameObject.GetComponent<Text>();
+        Text winScoreText2p = pausePopup.transform.Find("ui_pause_2pWinScore").gameObject.GetComponent<Text>();
+        Text scoreText2p = pausePopup.transform.Find("ui_pause_2pscore").gameObject.GetComponent<Text>();
+        winScoreText1p.text = winScore.ToString();
+        winScoreText2p.text = winScore.ToString();
+        scoreText1p.text = score1p.ToString();
+        scoreText2p.text = score2p.ToString();
+        if (callerIs1P) {
             pausePopup.transform.rotation = Quaternion.Euler(new Vector3(0, 0, 0));
         } else {
             pausePopup.transform.rotation = Quaternion.Euler(new Vector3(0, 0, 180));
@@ -211,10 +209,10 @@ public class interfaceData2P : MonoBehaviour {
         GameObject player2TurnS = turnChangePopup.transform.Find("animObj/turn_change_2p2").gameObject;
         player1TurnS.SetActive(is1PTurn);
         player2TurnS.SetActive(!is1PTurn);
-        Text t1 = turnChangePopup.transform.Find("animObj/turnChange1pScoreText").gameObject.GetComponent<Text>();
-        Text t2 = turnChangePopup.transform.Find("animObj/turnChange2pScoreText").gameObject.GetComponent<Text>();          
-        t1.text = getScore(true).ToString();
-        t2.text = getScore(false).ToString();
+        Text scoreText1p = turnChangePopup.transform.Find("animObj/turnChange1pScoreText").gameObject.GetComponent<Text>();
+        Text scoreText2p = turnChangePopup.transform.Find("animObj/turnChange2pScoreText").gameObject.GetComponent<Text>();          
+        scoreText1p.text = getScore(true).ToString();
+        scoreText2p.text = getScore(false).ToString();
 
         turnChangePopup.SetActive(true);
     }
