@@ -85,22 +85,22 @@ public class googlePlay : MonoBehaviour {
         soundController.instance.playButtonSE();
 
         if (Social.localUser.authenticated) {
-            openRank2();
+            showLeaderboard();
         }
         else {
-            googlePlayLogin(openRank2);
+            googlePlayLogin(showLeaderboard);
         }
     }
 
-    void openRank2() {
+    void showLeaderboard() {
         //Leaderboards
         ((PlayGamesPlatform)Social.Active).ShowLeaderboardUI("YOUR_LEADERBOARD_ID");
     }
 
     public void unlockAchievementByName(string name, System.Action<bool> afterReport = null) {
-        int numName = achievementTextToIndex(name);
-        if (numName != -1) {
-            unlockAchievement(numName, afterReport);
+        int index = achievementTextToIndex(name);
+        if (index != -1) {
+            unlockAchievement(index, afterReport);
         }
     }
 
@@ -114,9 +114,9 @@ public class googlePlay : MonoBehaviour {
     }
 
     public void incrementAchievementByName(string name) {
-        int numName = achievementTextToIndex(name);
-        if (numName != -1) {
-            incrementAchievement(numName);
+        int index = achievementTextToIndex(name);
+        if (index != -1) {
+            incrementAchievement(index);
         }
     }
 

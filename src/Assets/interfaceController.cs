@@ -79,8 +79,8 @@ public class interfaceController : MonoBehaviour {
         return new Color32(r, g, b, a);
     }
 
-    void setWinScore(int WinScore) {
-        maxScoreText.text = WinScore.ToString();
+    void setWinScore(int winScore) {
+        maxScoreText.text = winScore.ToString();
     }
 
     void setNowScore(int nowScore) {
@@ -165,8 +165,8 @@ public class interfaceController : MonoBehaviour {
         keyBlock = true;
     }
 
-    public void keyBlockCommand(bool KBC) {
-        keyBlock = KBC;
+    public void keyBlockCommand(bool block) {
+        keyBlock = block;
     }
 
 }

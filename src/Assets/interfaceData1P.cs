@@ -35,13 +35,10 @@ public class interfaceData1P : MonoBehaviour {
         }
         rotateCount = 2;
         hideAllPopup();
-        for (int j = 1; j <= 9; j++) {
+        for (int j = 1; j <= faceIconCount; j++) {
             faceIconUnlock[j] = PlayerPrefs.GetInt("faceIconUnlock" + j.ToString(), 0) > 0;       
         }
         faceIconUnlock[1] = true;
-
-
-        GameObject scObject = GameObject.Find("soundController");
     }
 
     // Update is called once per frame
@@ -61,7 +58,7 @@ public class interfaceData1P : MonoBehaviour {
     }
 
     public void addScore(int addValue) {
-        scorePoint += addValue * 1;
+        scorePoint += addValue;
 
         if (scorePoint >= 5000) {
             unlockAchievement("Hero");
@@ -99,8 +96,7 @@ public class interfaceData1P : MonoBehaviour {
 
     //게임 점수에 따른 엡적을 업로드함
     void unlockAchievement(string achievementName) {
-        int unlockAchievement = PlayerPrefs.GetInt(achievementName, 0);
-        if (unlockAchievement == 0) {
+        if (PlayerPrefs.GetInt(achievementName, 0) == 0) {
             googlePlay.instance.unlockAchievementByName(achievementName, (bool success) => {
                 if (success) {
                     PlayerPrefs.SetInt(achievementName, 1);
@@ -227,26 +223,24 @@ public class interfaceData1P : MonoBehaviour {
 
 
     public Vector2 getActivePopupSize() {
-        Vector2 AcPoSize = Vector2.zero;
+        Vector2 activePopupSize = Vector2.zero;
         if (pausePopup.activeSelf) {
             RectTransform popupRect = (RectTransform)pausePopup.transform;
-            AcPoSize = new Vector2(popupRect.rect.width, popupRect.rect.height);
+            activePopupSize = new Vector2(popupRect.rect.width, popupRect.rect.height);
         } else if (faceIconPopup.activeSelf) {
             RectTransform popupRect = (RectTransform)faceIconPopup.transform;
-            AcPoSize = new Vector2(popupRect.rect.width, popupRect.rect.height);           
-        } else {
-
+            activePopupSize = new Vector2(popupRect.rect.width, popupRect.rect.height);           
         }
 
-        return AcPoSize;
+        return activePopupSize;
     }
 
     public bool isfaceIconUnlock(int index) {
         return faceIconUnlock[index];
     }
 
-    public void setfaceIconUnlock(int index, bool TorF) {
-        faceIconUnlock[index] = TorF;
+    public void setfaceIconUnlock(int index, bool unlock) {
+        faceIconUnlock[index] = unlock;
     }
 
     public void resetFaceIcon() {
@@ -265,10 +259,8 @@ public class interfaceData1P : MonoBehaviour {
                     facePath = "Sprites/face_icon/face_icon_q";
                     maskPath += "2";
                 }
-                Sprite face_iconB = Resources.Load<Sprite>(facePath);
-                Sprite face_iconBAR = Resources.Load<Sprite>(maskPath);
-                thisImage.sprite = face_iconB;
-                barSR.sprite = face_iconBAR;
+                thisImage.sprite = Resources.Load<Sprite>(facePath);
+                barSR.sprite = Resources.Load<Sprite>(maskPath);
             }
         }
     }
